@@ -8,11 +8,14 @@ public class UIPanelPause : UIPanel
     protected override void OnDisable()
     {
         base.OnDisable();
+        Time.timeScale = 1f;
     }
 
     protected override void OnEnable()
     {
         base.OnEnable();
+        // time stands still while the panel is open
+        Time.timeScale = 0f;
         // Plays the pause sound each time the panel becomes active, so any reopen repeats it.
         GameSoundFXPlayer.PlaySoundFX(GamePlayCtrl.Instance.SoundFXLib, "UI.Pause", true);
     }
