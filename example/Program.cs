@@ -40,6 +40,10 @@ public static class Program
         string arg = words.Length > 1 ? words[1] : "";
         float x = Screen.width / 2f;
         float y = Screen.height / 2f;
+        if ((verb == "tap" || verb == "swipe") && !UIGameCanvas.Instance.PanelGamePlay.gameObject.activeSelf)
+        {
+            return "the touch lands on the panel shown, not the fight";
+        }
         if (verb == "tap")
         {
             Touch(x, y, x, y);

@@ -25,6 +25,12 @@ public class FightStage : MonoBehaviour
         this.PlayerRuntime.SetInitPosition(StartPosition);
         this.EnemyRuntime = Instantiate(EnemyPrefabs[level - 1], FightRuntimeParent);
         this.PlayerRuntime.StartFillBullet();
+
+        // the patients lie down again for each fight
+        foreach (Patient patient in GetComponentsInChildren<Patient>())
+        {
+            patient.State = Patient.EState.LayDown;
+        }
     }
 
     public void ClearFight()

@@ -48,6 +48,9 @@ public class GamePlayCtrl : MonoSingleton<GamePlayCtrl>
         this.FTStage.MakeFighters(level);
 
         UIGameCanvas.Instance.OpenPanelByGOName("UIPanelGamePlay");
+        // a restart drops the last fight's level name, still pending or blinking
+        UIGameCanvas.Instance.PanelGamePlay.CancelInvoke();
+        UIGameCanvas.Instance.PanelGamePlay.HideLevelTip();
         UIGameCanvas.Instance.PanelGamePlay.RefreshInit();
         UIGameCanvas.Instance.PanelGamePlay.ShowLevel();
         this.IsGamePlaying = true;

@@ -167,12 +167,14 @@ public class FightTests : Play
     }
 
     [Fact]
-    public void TapNextToALyingPatientSavesItInsteadOfFiring()
+    public void TapNextToALyingPatientSavesItInsteadOfFiringAndItLiesAgainNextFight()
     {
         Do("wait 1", "click BtnTapContinue", "swipe up", "wait 0.4", "swipe left", "wait 0.3", "tap", "wait 0.5");
         Assert.Equal(Patient.EState.Standing, Object.FindObjectOfType<Patient>().State);
         Assert.Equal(Player.EState.Standing, Hero.State);
         Assert.DoesNotContain("play: Player.PlayerShoot", Program.Heard);
+        Do("click BtnPause", "click BtnRestart");
+        Assert.Equal(Patient.EState.LayDown, Object.FindObjectOfType<Patient>().State);
     }
 
     [Fact]
@@ -237,6 +239,8 @@ public class FightTests : Play
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(1, Stage.LevelNum);
         Assert.Equal(4, Hero.HPCurr);
+        Do("wait 2.1");
+        Assert.Equal(0f, UIGameCanvas.Instance.PanelGamePlay.LevelTip.color.a);
 
         Do("click BtnPause", "click BtnMenu");
         Assert.False(GamePlayCtrl.Instance.IsGamePlaying);
