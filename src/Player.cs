@@ -393,6 +393,7 @@ public class Player : Creature
         if (alcoholEndTipTweener != null)
         {
             alcoholEndTipTweener.Kill();
+            alcoholEndTipTweener = null;
         }
 
         AlcoholSR.gameObject.SetActive(true);
