@@ -210,8 +210,9 @@ public static class GameScene
 
         canvas.PanelShop = MakeShop(c);
 
-        Label("Text", Panel<UIPanel>("UIPanelDonate", c).transform, "感谢你的支持！");
-        MakeButton("BtnBack", c.Find("UIPanelDonate"), toMenu, "返回");
+        Transform donate = Panel<UIPanel>("UIPanelDonate", c).transform;
+        Label("Text", donate, "感谢你的支持！");
+        MakeButton("BtnBack", donate, toMenu, "返回");
         canvas.CreditControl = Panel<CreditControl>("UIPanelCredits", c);
         Label("Text", canvas.CreditControl.transform, "制作人员名单");
         MakeButton("BtnBack", canvas.CreditControl.transform, toMenu, "返回");
