@@ -27,7 +27,7 @@ public class ScalerShieldThing : ShieldThing
     public void ResumeNormal()
     {
         State = EState.Normal;
-        this.transform.localScale = new Vector3(1f, 1f, 1f);
+        this.transform.localScale = Vector3.one;
     }
 
     protected void Update()

@@ -91,8 +91,8 @@ public class UIPanelMain : UIPanel
         BigTitleGO.SetActive(false);
         MenuGO.SetActive(true);
 
-        ImgHead.color = new Color(1f, 1f, 1f, 1f);
-        ImgTitle.color = new Color(1f, 1f, 1f, 1f);
+        ImgHead.color = Color.white;
+        ImgTitle.color = Color.white;
 
         BtnTapContinue.gameObject.SetActive(true);
 
