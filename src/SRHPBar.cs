@@ -44,7 +44,7 @@ public class SRHPBar : MonoBehaviour
 
         // HPMax must be non-zero; with 0 the ratio is NaN or infinite and the sprite size is
         // invalid.
-        float ratio = (float)animCurrentHP / (float)HPMax;
+        float ratio = (float)animCurrentHP / HPMax;
         BarVal.size = new Vector2(HPBarWidth * ratio, HPBarHeight);
     }
 
@@ -62,7 +62,7 @@ public class SRHPBar : MonoBehaviour
 
         // Values are not clamped, so a value above HPMax or below 0 gives an over-long or negative
         // width.
-        float ratio = (float)HPCurrent / (float)HPMax;
+        float ratio = (float)HPCurrent / HPMax;
         this.BarVal.size = new Vector2(HPBarWidth * ratio, HPBarHeight);
     }
 

@@ -55,7 +55,7 @@ public class UIPanelGamePlay : UIPanel
     {
         // Gives a 0..1 fill, e.g. 30 of 120 HP is 0.25; HPMax of zero would give a non-finite
         // value.
-        EnemyHPSlider.value = (float)GamePlayCtrl.Instance.FTStage.EnemyRuntime.HPCurr / (float)GamePlayCtrl.Instance.FTStage.EnemyRuntime.HPMax;
+        EnemyHPSlider.value = (float)GamePlayCtrl.Instance.FTStage.EnemyRuntime.HPCurr / GamePlayCtrl.Instance.FTStage.EnemyRuntime.HPMax;
     }
 
     public void ShowLevel()
